@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Aspose.Email.Clients.Imap;
-using Aspose.Email.Clients.Smtp;
 using Aspose.Email.Storage.Pst;
 
 namespace AllaVio
