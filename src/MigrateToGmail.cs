@@ -52,6 +52,7 @@ namespace AllaVio
             {
                 // A new worker per click; the import button is disabled during the run to avoid
                 // two workers sharing the form's fields.
+                this.cancel_process = false;
                 BackgroundWorker backgroundWorker = new BackgroundWorker();
                 backgroundWorker.DoWork += new DoWorkEventHandler(this.LoadData);
                 backgroundWorker.RunWorkerAsync();
@@ -206,21 +207,23 @@ namespace AllaVio
                                     if (!imapclientservices.ExistFolder(tempStr))
                                         imapclientservices.CreateFolder(tempStr);
 
-                                    // tempStr always ends with one delimiter after a created
-                                    // level; the Substring below strips it.
+                                    // tempStr always ends with one delimiter after each level,
+                                    // created or not; the Substring below strips it.
                                     tempStr += imapclientservices.Delimiter;
                                 }
                             }
                             catch (Exception e)
                             {
-                                // On this server reply the path is rebuilt under "Inbox\".
+                                // On this server reply the path is rebuilt once under "Inbox\".
                                 // prefixInbox stays true for every later folder in this form.
-                                if (e.Message.Contains("NO Client tried to access nonexistent namespace"))
+                                if (e.Message.Contains("NO Client tried to access nonexistent namespace") && !prefixInbox)
                                 {
                                     prefixInbox = true;
                                     retry = true;
                                     break;
                                 }
+
+                                tempStr += imapclientservices.Delimiter;
                             }
                         }
 
@@ -513,6 +516,7 @@ namespace AllaVio
                                     catch (Exception ex)
                                     {
                                         message_content = ex.Message;
+                                        throw;
                                     }
 
                                     // tempLog is shared with the UI thread; RefreshObject below
@@ -565,8 +569,11 @@ namespace AllaVio
                             // number; a later successful fetch deletes it.
                             File.WriteAllText(ErrorItemmsProcessStatus, message_content);
 
-                            prStatus.Text = "Error : " + message_content;
-                            prStatus.Refresh();
+                            prStatus.Invoke(new MethodInvoker(delegate
+                            {
+                                prStatus.Text = "Error : " + message_content;
+                                prStatus.Refresh();
+                            }));
                         }
                     }
                 }
@@ -637,8 +644,8 @@ namespace AllaVio
                         if (FolderList != null)
                         {
                             // cancel_process is checked before each source, folder and message. It
-                            // is only ever set to true in this form, so after a cancel every
-                            // remaining source is marked "Cancel".
+                            // is reset only when a run starts, so after a cancel every remaining
+                            // source of that run is marked "Cancel".
                             if (!cancel_process)
                             {
                                 if (buttonMigration.InvokeRequired)
@@ -807,7 +814,7 @@ namespace AllaVio
                                                                             }
                                                                             catch
                                                                             {
-
+                                                                                break;
                                                                             }
                                                                         }
                                                                     }

@@ -2,6 +2,7 @@
 // back with MailKit what reached the server. Each test uses fresh account names.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -21,6 +22,9 @@ namespace AllaVio.Tests
 
         // Its namespace has the prefix "INBOX." and refuses a top-level CREATE.
         private const int PrefixPort = 10144;
+
+        // Its namespace has the prefix "Mail." and refuses a CREATE under "INBOX." as well.
+        private const int MailPrefixPort = 10145;
 
         private readonly string cache = Path.Combine(Path.GetTempPath(), "migrate-tests", Guid.NewGuid().ToString("N"));
 
@@ -114,6 +118,33 @@ namespace AllaVio.Tests
             RunImport(dialog);
 
             Assert.Equal(1, Count(PrefixPort, destination, "INBOX.Work.Old"));
+            dialog.Close();
+
+            dialog = Open(MailPrefixPort, NewAccount(), source);
+            RunImport(dialog);
+            Assert.Equal("Completed", dialog.sourceFileListData[0].Status);
+            dialog.Close();
+        }
+
+        [Fact]
+        public void DroppedConnectionsEndTheRunWithErrorMarkers()
+        {
+            // The destination drops once the folder is listed: the append fails.
+            string source = Seed(Port, "Notes", 1);
+            string destination = NewAccount();
+            MigrateToGmail dialog = Open(Port, destination, source);
+            RunImport(dialog, "Notes", destination);
+            string notes = Path.Combine(this.cache, "Regain", source, "Notes");
+            Assert.True(File.Exists(Path.Combine(notes, "1.error")));
+            Assert.False(File.Exists(Path.Combine(notes, "1.upload")));
+            dialog.Close();
+
+            // The source drops in an edition that lists every page: listing the next page fails.
+            source = Seed(Port, "Notes", 101);
+            dialog = Open(Port, NewAccount(), source);
+            dialog.SoftwareAs = "Trial";
+            RunImport(dialog, "Notes", source);
+            Assert.Equal("Completed", dialog.sourceFileListData[0].Status);
             dialog.Close();
         }
 
@@ -228,15 +259,26 @@ namespace AllaVio.Tests
         }
 
         /// <summary>
-        /// Clicks Import Now and pumps messages until the run sets the button back to "Exit".
+        /// Clicks Import Now and pumps messages until the run sets the button back to "Exit". With a
+        /// folder and a user, the server drops that user's connections once the folder is listed.
         /// </summary>
-        private static void RunImport(MigrateToGmail dialog)
+        private static void RunImport(MigrateToGmail dialog, string folder = null, string dropUser = null)
         {
             Button cancel = (Button)dialog.Controls.Find("buttonCancel", true)[0];
             bool ended = false;
             EventHandler textChanged = (sender, e) => ended |= cancel.Text == "Exit";
             cancel.TextChanged += textChanged;
             Click(dialog, "buttonMigration");
+            if (folder != null)
+            {
+                // The worker waits for the UI thread at its next status text, so the drop comes first.
+                Control status = dialog.Controls.Find("prStatus", true)[0];
+                Pump(() => status.Text == "Extracting Folder: ( " + folder + " )");
+                string conf = (Environment.GetEnvironmentVariable("DOVECOT_DIR") ?? "/tmp/migrate-dovecot") + "/" + Port + "/dovecot.conf";
+                Process.Start("doveadm", "-c " + conf + " kick " + dropUser).WaitForExit();
+                Thread.Sleep(500);
+            }
+
             Pump(() => ended);
             cancel.TextChanged -= textChanged;
         }

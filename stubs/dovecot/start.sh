@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Starts the Dovecot stand-in for the mail servers, when not already running, as two instances
-# on 127.0.0.1: port 10143 with "/" between folder levels, and port 10144 whose namespace has the
-# prefix "INBOX." and separator "." (a server that refuses a top-level CREATE).
+# on 127.0.0.1: port 10143 with "/" between folder levels, port 10144 whose namespace has the
+# prefix "INBOX." and separator "." (a server that refuses a top-level CREATE), and port 10145 whose
+# prefix "Mail." refuses a CREATE under "INBOX." as well.
 # Its files go under $DOVECOT_DIR (default /tmp/migrate-dovecot).
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
@@ -26,3 +27,4 @@ start()
 }
 start 10143 "" "/"
 start 10144 "INBOX." "."
+start 10145 "Mail." "."
