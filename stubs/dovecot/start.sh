@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the Dovecot stand-in for the mail servers, when not already running, as two instances
+# Starts the Dovecot stand-in for the mail servers, when not already running, as three instances
 # on 127.0.0.1: port 10143 with "/" between folder levels, port 10144 whose namespace has the
 # prefix "INBOX." and separator "." (a server that refuses a top-level CREATE), and port 10145 whose
 # prefix "Mail." refuses a CREATE under "INBOX." as well.
