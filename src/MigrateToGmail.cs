@@ -32,7 +32,7 @@ namespace AllaVio
 
         public string SoftwareAs { get; set; }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void buttonCancel_Click(object sender, EventArgs e)
         {
             // While a run is active this only raises the flag; the worker stops at its next check
             // rather than at once.
@@ -46,7 +46,7 @@ namespace AllaVio
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonMigration_Click(object sender, EventArgs e)
         {
             try
             {
@@ -1154,7 +1154,7 @@ namespace AllaVio
             this.buttonCancel.TabIndex = 68;
             this.buttonCancel.Text = "Exit";
             this.buttonCancel.UseVisualStyleBackColor = false;
-            this.buttonCancel.Click += new EventHandler(this.button2_Click);
+            this.buttonCancel.Click += new EventHandler(this.buttonCancel_Click);
             buttonMigration.BackColor = Color.FromArgb(0, 140, 186);
             this.buttonMigration.FlatAppearance.BorderColor = Color.Black;
             this.buttonMigration.FlatStyle = FlatStyle.Flat;
@@ -1166,7 +1166,7 @@ namespace AllaVio
             this.buttonMigration.TabIndex = 67;
             this.buttonMigration.Text = "Import Now";
             this.buttonMigration.UseVisualStyleBackColor = false;
-            this.buttonMigration.Click += new EventHandler(this.button1_Click);
+            this.buttonMigration.Click += new EventHandler(this.buttonMigration_Click);
             this.label1.AutoSize = true;
             this.label1.Location = new Point(12, 175);
             this.label1.Name = "label1";
