@@ -343,8 +343,8 @@ namespace AllaVio
             return Regex.Replace(input, pattern, "");
         }
 
-        string ErrorItemmsProcessStatus = "";
-        string ErrorItemmsUploadStatus = "";
+        string ItemErrorMarkerPath = "";
+        string ItemUploadMarkerPath = "";
 
         /// <summary>
         /// Returns null when the path is empty or has only separators.
@@ -420,15 +420,15 @@ namespace AllaVio
 
                             LocalSourceItemEMLPath = PathCombine(LocalSourceFolder, messageInfo.SequenceNumber.ToString() + ".eml");
 
-                            ErrorItemmsProcessStatus = PathCombine(LocalSourceFolder, messageInfo.SequenceNumber.ToString() + ".error");
-                            ErrorItemmsUploadStatus = PathCombine(LocalSourceFolder, messageInfo.SequenceNumber.ToString() + ".upload");
+                            ItemErrorMarkerPath = PathCombine(LocalSourceFolder, messageInfo.SequenceNumber.ToString() + ".error");
+                            ItemUploadMarkerPath = PathCombine(LocalSourceFolder, messageInfo.SequenceNumber.ToString() + ".upload");
                             // The marker is deleted before the existence check below, so with the
                             // box ticked every message in the folder is uploaded again even if a
                             // marker exists.
                             if (this.checkBoxUploadingLog.Checked)
                             {
-                                if (File.Exists(ErrorItemmsUploadStatus))
-                                    File.Delete(ErrorItemmsUploadStatus);
+                                if (File.Exists(ItemUploadMarkerPath))
+                                    File.Delete(ItemUploadMarkerPath);
                             }
 
                             // The local .eml cache is keyed by sequence number and makes reruns
@@ -442,9 +442,9 @@ namespace AllaVio
 
                                 // A stale ".error" marker from an earlier failed run is removed
                                 // once the message has been fetched and saved.
-                                if (File.Exists(ErrorItemmsProcessStatus))
+                                if (File.Exists(ItemErrorMarkerPath))
                                 {
-                                    File.Delete(ErrorItemmsProcessStatus);
+                                    File.Delete(ItemErrorMarkerPath);
                                 }
                             }
                             else
@@ -502,7 +502,7 @@ namespace AllaVio
                                         // While it exists the message is not uploaded again;
                                         // ticking the clean-logs box deletes it first, so that
                                         // message is uploaded again.
-                                        if (!File.Exists(ErrorItemmsUploadStatus))
+                                        if (!File.Exists(ItemUploadMarkerPath))
                                         {
                                             // Appends to whichever folder the destination client
                                             // has selected; LoadData selects it before calling
@@ -510,7 +510,7 @@ namespace AllaVio
                                             string itemStr = imapclientservices.AppendMessage(imapclientservices.CurrentFolder.Name,
                                                                                                 eml);
 
-                                            File.WriteAllText(ErrorItemmsUploadStatus, itemStr);
+                                            File.WriteAllText(ItemUploadMarkerPath, itemStr);
                                         }
                                     }
                                     catch (Exception ex)
@@ -567,7 +567,7 @@ namespace AllaVio
                             message_content = ex.Message;
                             // The ".error" marker records the last exception for this sequence
                             // number; a later successful fetch deletes it.
-                            File.WriteAllText(ErrorItemmsProcessStatus, message_content);
+                            File.WriteAllText(ItemErrorMarkerPath, message_content);
 
                             prStatus.Invoke(new MethodInvoker(delegate
                             {
