@@ -93,27 +93,27 @@ namespace AllaVio
                         {
                             bool IsFound = false;
                             string emailname = s.FileName;
-                            string[] emailname2 = emailname.Split('@');
-                            if (emailname2.Count() > 1)
+                            string[] emailnameParts = emailname.Split('@');
+                            if (emailnameParts.Count() > 1)
                             {
-                                emailname = emailname2[0];
+                                emailname = emailnameParts[0];
                             }
 
-                            foreach (string mailboxLIst in MailBoxList)
+                            foreach (string mailbox in MailBoxList)
                             {
                                 try
                                 {
                                     string emailnameNew = "";
-                                    string[] emailnameNew2 = mailboxLIst.Split('@');
-                                    if (emailnameNew2.Count() > 1)
+                                    string[] emailnameNewParts = mailbox.Split('@');
+                                    if (emailnameNewParts.Count() > 1)
                                     {
-                                        emailnameNew = emailnameNew2[0];
+                                        emailnameNew = emailnameNewParts[0];
                                     }
 
                                     if (emailname.ToLower() == emailnameNew.ToLower())
                                     {
                                         IsFound = true;
-                                        s.Mailbox = mailboxLIst;
+                                        s.Mailbox = mailbox;
                                         break;
                                     }
                                 }
@@ -157,11 +157,11 @@ namespace AllaVio
         /// </summary>
         public void BuildTreeNodeList(List<TreeNode> Nodes, TreeNode Node)
         {
-            foreach (TreeNode Node1 in Node.Nodes)
+            foreach (TreeNode childNode in Node.Nodes)
             {
-                Nodes.Add(Node1);
+                Nodes.Add(childNode);
 
-                BuildTreeNodeList(Nodes, Node1);
+                BuildTreeNodeList(Nodes, childNode);
             }
         }
 
@@ -197,13 +197,13 @@ namespace AllaVio
                     {
                         // Each level is created in turn with the destination delimiter, e.g.
                         // "Work\Old" with delimiter "/" checks or creates "Work", then "Work/Old".
-                        foreach (string str1 in folderPath.Split(new string[] { "\\", "/" }, StringSplitOptions.RemoveEmptyEntries))
+                        foreach (string level in folderPath.Split(new string[] { "\\", "/" }, StringSplitOptions.RemoveEmptyEntries))
                         {
                             try
                             {
-                                if (!string.IsNullOrEmpty(str1))
+                                if (!string.IsNullOrEmpty(level))
                                 {
-                                    tempStr += str1;
+                                    tempStr += level;
                                     if (!imapclientservices.ExistFolder(tempStr))
                                         imapclientservices.CreateFolder(tempStr);
 
@@ -313,11 +313,11 @@ namespace AllaVio
         {
             if (!string.IsNullOrEmpty(append))
             {
-                foreach (string str1 in append.Split('\\'))
+                foreach (string part in append.Split('\\'))
                 {
-                    if (!string.IsNullOrEmpty(str1))
+                    if (!string.IsNullOrEmpty(part))
                     {
-                        sourcePath = Path.Combine(sourcePath, str1);
+                        sourcePath = Path.Combine(sourcePath, part);
                     }
                 }
             }
@@ -380,12 +380,12 @@ namespace AllaVio
         savingLogProgress tempLog = null;
         String message_content = "";
 
-        private void LoadImapMessages(ImapPageInfo cpageInfo, int counter, string LocalSourceFolder)
+        private void LoadImapMessages(ImapPageInfo pageInfo, int counter, string LocalSourceFolder)
         {
             ImapMessageInfoCollection list = null;
-            if (cpageInfo != null)
+            if (pageInfo != null)
             {
-                list = cpageInfo.Items;
+                list = pageInfo.Items;
 
                 if (list != null)
                 {
@@ -630,11 +630,11 @@ namespace AllaVio
 
                         source_imap_client = sofList.source_imap_client;
 
-                        string desktop = Environment.ExpandEnvironmentVariables("%LOCALAPPDATA%");
+                        string localAppData = Environment.ExpandEnvironmentVariables("%LOCALAPPDATA%");
 
                         // Cache root is %LOCALAPPDATA%\Regain\<source user name>, one tree per
                         // source account.
-                        string localSourcePath = PathCombine(desktop, "Regain\\" + sofList.source_imap_client.Username);
+                        string localSourcePath = PathCombine(localAppData, "Regain\\" + sofList.source_imap_client.Username);
 
                         if (!System.IO.Directory.Exists(localSourcePath))
                         {
@@ -786,13 +786,13 @@ namespace AllaVio
                                                                     // folder path, e.g. "Work\Old.Mail?" becomes
                                                                     // "Work-Old-Mail". Distinct source folders that
                                                                     // reduce to the same name share one cache directory.
-                                                                    string desktopName = folderPath;
-                                                                    desktopName = hasSpecialChar(desktopName);
-                                                                    desktopName = desktopName.Replace("\\", "-");
-                                                                    desktopName = desktopName.Replace(".", "-");
-                                                                    desktopName = desktopName.Replace("/", "-");
-                                                                    desktopName = desktopName.Trim();
-                                                                    string newlocalSourcePath = PathCombine(localSourcePath, desktopName);
+                                                                    string cacheFolderName = folderPath;
+                                                                    cacheFolderName = hasSpecialChar(cacheFolderName);
+                                                                    cacheFolderName = cacheFolderName.Replace("\\", "-");
+                                                                    cacheFolderName = cacheFolderName.Replace(".", "-");
+                                                                    cacheFolderName = cacheFolderName.Replace("/", "-");
+                                                                    cacheFolderName = cacheFolderName.Trim();
+                                                                    string newlocalSourcePath = PathCombine(localSourcePath, cacheFolderName);
                                                                     if (!System.IO.Directory.Exists(newlocalSourcePath))
                                                                     {
                                                                         System.IO.Directory.CreateDirectory(newlocalSourcePath);
