@@ -434,7 +434,7 @@ namespace AllaVio
                             // The local .eml cache is keyed by sequence number and makes reruns
                             // resumable. An existing file is reloaded instead of fetched again, so
                             // a folder interrupted by cancel or error continues from its cache.
-                            if (!System.IO.File.Exists(LocalSourceItemEMLPath))
+                            if (!File.Exists(LocalSourceItemEMLPath))
                             {
                                 eml = source_imap_client.FetchMessage(messageInfo.SequenceNumber);
 
@@ -480,14 +480,14 @@ namespace AllaVio
                                             {
                                                 if (messageInfo.Subject != null)
                                                     xDownloadStatus.Text = "Downloading Message : " + messageInfo.SequenceNumber.ToString()
-                                                                                       + " (" + FileSize.ToString() + ")";
+                                                                                       + " (" + FileSize + ")";
                                             }));
                                         }
                                         else
                                         {
                                             if (messageInfo.Subject != null)
                                                 xDownloadStatus.Text = "Downloading Message : " + messageInfo.SequenceNumber.ToString()
-                                                                                   + " (" + FileSize.ToString() + ")";
+                                                                                   + " (" + FileSize + ")";
                                         }
                                     }
                                     catch
@@ -533,7 +533,7 @@ namespace AllaVio
                                             {
                                                 prStatus.Text = "Saving Message " + load_counter.ToString() + "/" + counter.ToString()
                                                                  + ": ( "
-                                                                 + message.Subject.ToString() + " )";
+                                                                 + message.Subject + " )";
 
                                                 if (tempLog != null)
                                                 {
@@ -550,7 +550,7 @@ namespace AllaVio
                                         {
                                             prStatus.Text = "Saving Message " + load_counter.ToString() + "/" + counter.ToString()
                                                              + ": ( "
-                                                             + message.Subject.ToString() + " )";
+                                                             + message.Subject + " )";
 
                                             if (tempLog != null)
                                             {
@@ -636,9 +636,9 @@ namespace AllaVio
                         // source account.
                         string localSourcePath = PathCombine(localAppData, "Regain\\" + sofList.source_imap_client.Username);
 
-                        if (!System.IO.Directory.Exists(localSourcePath))
+                        if (!Directory.Exists(localSourcePath))
                         {
-                            System.IO.Directory.CreateDirectory(localSourcePath);
+                            Directory.CreateDirectory(localSourcePath);
                         }
 
                         if (FolderList != null)
@@ -793,9 +793,9 @@ namespace AllaVio
                                                                     cacheFolderName = cacheFolderName.Replace("/", "-");
                                                                     cacheFolderName = cacheFolderName.Trim();
                                                                     string newlocalSourcePath = PathCombine(localSourcePath, cacheFolderName);
-                                                                    if (!System.IO.Directory.Exists(newlocalSourcePath))
+                                                                    if (!Directory.Exists(newlocalSourcePath))
                                                                     {
-                                                                        System.IO.Directory.CreateDirectory(newlocalSourcePath);
+                                                                        Directory.CreateDirectory(newlocalSourcePath);
                                                                     }
 
                                                                     LoadImapMessages(pageInfo, counter, newlocalSourcePath);
