@@ -5,4 +5,4 @@ cd "$(dirname "$0")"
 dotnet build MigrateToGmail.slnx
 bash stubs/dovecot/start.sh
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
-xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/MigrateToGmail.Tests.dll
+xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/MigrateToGmail.Tests.dll -noappdomain

@@ -265,22 +265,26 @@ namespace AllaVio.Tests
         private static void RunImport(MigrateToGmail dialog, string folder = null, string dropUser = null)
         {
             Button cancel = (Button)dialog.Controls.Find("buttonCancel", true)[0];
+            Control status = dialog.Controls.Find("prStatus", true)[0];
             bool ended = false;
             EventHandler textChanged = (sender, e) => ended |= cancel.Text == "Exit";
-            cancel.TextChanged += textChanged;
-            Click(dialog, "buttonMigration");
-            if (folder != null)
-            {
-                // The worker waits for the UI thread at its next status text, so the drop comes first.
-                Control status = dialog.Controls.Find("prStatus", true)[0];
-                Pump(() => status.Text == "Extracting Folder: ( " + folder + " )");
-                string conf = (Environment.GetEnvironmentVariable("DOVECOT_DIR") ?? "/tmp/migrate-dovecot") + "/" + Port + "/dovecot.conf";
-                Process.Start("doveadm", "-c " + conf + " kick " + dropUser).WaitForExit();
-                Thread.Sleep(500);
-            }
 
+            // The worker waits for the UI thread while it sets the status text, so the drop comes first.
+            EventHandler statusChanged = (sender, e) =>
+            {
+                if (folder != null && status.Text == "Extracting Folder: ( " + folder + " )")
+                {
+                    string conf = (Environment.GetEnvironmentVariable("DOVECOT_DIR") ?? "/tmp/migrate-dovecot") + "/" + Port + "/dovecot.conf";
+                    Process.Start("doveadm", "-c " + conf + " kick " + dropUser).WaitForExit();
+                    Thread.Sleep(500);
+                }
+            };
+            cancel.TextChanged += textChanged;
+            status.TextChanged += statusChanged;
+            Click(dialog, "buttonMigration");
             Pump(() => ended);
             cancel.TextChanged -= textChanged;
+            status.TextChanged -= statusChanged;
         }
 
         private static void Pump(Func<bool> done)
